@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,7 +71,7 @@ public static class Host
 
     static void Click(string name)
     {
-        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
+        Button button = GameObject.Find(name)?.GetComponent<Button>();
         if (button == null)
         {
             Console.WriteLine("no button " + name + " is shown");

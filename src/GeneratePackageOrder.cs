@@ -77,13 +77,13 @@ public class GeneratePackageOrder : MonoBehaviour
             tempItem.Type = (OrderItem.ColorType)Random.Range(0, 9);
             tempItem.Amount = Random.Range(minItemAmount, maxItemAmount + 1);
             currentOrderItem.Add(tempItem);
-
-            CurrentOrderItemAmount += tempItem.Amount;
         }
 
-        // Repeated colours are dropped after summing, so CurrentOrderItemAmount can be larger than
-        // the amounts of the items kept.
+        // Repeated colours are dropped before summing, so CurrentOrderItemAmount counts only the
+        // items kept.
         CheckDuplicates();
+        foreach (OrderItem item in currentOrderItem)
+            CurrentOrderItemAmount += item.Amount;
         displayer.RefreshScreen(currentOrderItem);
         OnGenerate.Invoke();
         orderDisplayed = true;

@@ -18,7 +18,7 @@ public class PackageAssembler : MonoBehaviour
     public bool HasBox = false;
 
     public bool Active = true;
-    public bool AwaitingBox = true;
+    public bool AwaitingBox = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -87,14 +87,13 @@ public class PackageAssembler : MonoBehaviour
                     // colour not needed, or already complete, stay in the box area.
                     if (!display.Valid) {
                         Destroy(obj.gameObject);
+                        // Counted before AddedItem, which resets it to 0 when the order fills.
+                        currentBox.CurrentQuantity += 1;
                         displayer.AddedItem(item.Type);
                         break;
                     }
                 }
             }
-            // The quantity rises even when no line consumed the item, and on every OnTriggerStay
-            // call while it remains.
-            currentBox.CurrentQuantity += 1;
             
         }
         if (other.transform.GetComponent<PackageOpenable>()&&!HasBox&&AwaitingBox)

@@ -45,7 +45,7 @@ public class Pause : MonoBehaviour
 
     public void StartPause()
     {
-        // Set before the early returns, so even a refused call skips the next Escape press.
+        // Set before the early returns, so even a refused call skips an Escape press in this frame.
         sameFrameChange = true;
         if (Paused)
             return;
@@ -142,7 +142,7 @@ public class Pause : MonoBehaviour
     {
         if (Input.GetKeyDown(InputStyle.EscapeKey))
         {
-            // Drops one Escape press after a button-driven change, then clears the flag.
+            // Drops an Escape press in the frame of a button-driven change.
             if (sameFrameChange)
             {
                 sameFrameChange = false;
@@ -156,5 +156,7 @@ public class Pause : MonoBehaviour
             else
                 EndPause();
         }
+        // The flag holds for this frame only, so the next Escape press is not dropped.
+        sameFrameChange = false;
     }
 }

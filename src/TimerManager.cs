@@ -100,7 +100,7 @@ public class TimerManager : MonoBehaviour
     public void TimerEnded()
     {
         ticking = false;
-        GameManager.instance.TimerStart();
+        GameManager.instance.TimerEnd();
     }
     // Start is called before the first frame update
     void Start()

@@ -28,7 +28,7 @@ namespace UnityEngine
     /// </summary>
     public enum KeyCode
     {
-        None, A, D, E, Q, S, W, Z, Space, LeftShift, Tab, Escape
+        A, D, E, Q, S, W, Z, Space, LeftShift, Tab, Escape
     }
 
     /// <summary>
