@@ -64,7 +64,10 @@ public class JobTests
         Assert.Equal(1, Time.timeScale);
         Assert.True(Play.Shown("Start Panel"));
         TimerManager.instance.StartDuration = 1;
-        Play.Do("click Start", "wait 1", "click Menu");
+        Play.Do("click Start", "wait 1", "click Quit");
+        Assert.True(Engine.QuitRequested);
+        Engine.QuitRequested = false;
+        Play.Do("click Menu");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(1, Time.timeScale);
     }
