@@ -167,10 +167,11 @@ namespace UnityEngine
         {
             if (obj.destroyed) return;
             if (obj.activeInHierarchy) Disable(obj);
-            foreach (GameObject g in obj.Tree().ToList())
+            List<GameObject> tree = obj.Tree().ToList();
+            foreach (GameObject g in tree)
                 foreach (MonoBehaviour behaviour in g.components.OfType<MonoBehaviour>())
                     if (behaviour.awoken) Call(behaviour, "OnDestroy");
-            foreach (GameObject g in obj.Tree().ToList())
+            foreach (GameObject g in tree)
                 g.destroyed = true;
             if (obj.transform.parent is null) roots.Remove(obj);
             else obj.transform.parent.children.Remove(obj.transform);
@@ -225,9 +226,8 @@ namespace UnityEngine
             GameObject copy = CopyTree(original, null, map);
             copy.name = original.name + "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component && p.Key is not Transform))
-                for (Type type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
-                    foreach (FieldInfo field in type.GetFields(Members | BindingFlags.DeclaredOnly).Where(Serialized))
-                        field.SetValue(pair.Value, Map(field.GetValue(pair.Key), map));
+                foreach (FieldInfo field in SerializedFields(pair.Key.GetType()))
+                    field.SetValue(pair.Value, Map(field.GetValue(pair.Key), map));
             return copy;
         }
 
@@ -272,9 +272,15 @@ namespace UnityEngine
             }
         }
 
-        static bool Serialized(FieldInfo field)
+        /// <summary>
+        /// The fields that Unity's serializer keeps: public or [SerializeField], below Component.
+        /// </summary>
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            return (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized && !field.IsInitOnly;
+            for (; type != typeof(Component); type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(Members | BindingFlags.DeclaredOnly))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized && !field.IsInitOnly)
+                        yield return field;
         }
 
         /// <summary>
@@ -283,10 +289,9 @@ namespace UnityEngine
         /// </summary>
         internal static void InitSerialized(Component component)
         {
-            for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
-                foreach (FieldInfo field in type.GetFields(Members | BindingFlags.DeclaredOnly).Where(Serialized))
-                    if (field.GetValue(component) == null && (field.FieldType == typeof(UnityEvent) || typeof(IList).IsAssignableFrom(field.FieldType) && !field.FieldType.IsArray))
-                        field.SetValue(component, Activator.CreateInstance(field.FieldType));
+            foreach (FieldInfo field in SerializedFields(component.GetType()))
+                if (field.GetValue(component) == null && (field.FieldType == typeof(UnityEvent) || typeof(IList).IsAssignableFrom(field.FieldType) && !field.FieldType.IsArray))
+                    field.SetValue(component, Activator.CreateInstance(field.FieldType));
         }
     }
 
