@@ -126,12 +126,12 @@ public class PackageAssembler : MonoBehaviour
     }
 
     /// <summary>
-    /// Because the snapped box's collider is disabled, this exit usually comes from another box or
-    /// from the box leaving when picked up after filling.
+    /// Only the snapped box leaving, when picked up after filling, frees the place; another box
+    /// passing through is ignored.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
-        if (other.transform.GetComponent<PackageOpenable>() && HasBox)
+        if (other.transform.GetComponent<PackageOpenable>() == currentBox && HasBox)
         { 
             HasBox = false;
             generator.BoxInPlace = false;

@@ -71,12 +71,14 @@ public class PickupItem : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Clears the finder's reference so it is not left pointing at this destroyed object.
+        // Clears the finder's references so they are not left pointing at this destroyed object.
         if (controller.usableFinder.objectToUse == GetComponent<UsableObject>())
         {
             controller.usableFinder.objectToUse = null;
-            controller.usableFinder.objectsInRange.Remove(GetComponent<UsableObject>());
         }
+        controller.usableFinder.objectsInRange.Remove(GetComponent<UsableObject>());
+        // An item destroyed in hand, as a new round does, frees the player to use again.
+        if (IsHeld) controller.useBlocker = false;
     }
 
     // Update is called once per frame

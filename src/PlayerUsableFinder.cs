@@ -78,6 +78,7 @@ public class PlayerUsableFinder : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        // The player moves, so the closest object is found again each frame.
+        CalculateClosest();
     }
 }

@@ -27,11 +27,11 @@ public class StorageManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Scene markers are appended to any assigned in the inspector, so a marker listed in both
-        // is counted twice.
+        // Scene markers are appended to any assigned in the inspector; a marker listed in both is
+        // kept once.
         foreach (PositionMarker marker in FindObjectsOfType<PositionMarker>())
         {
-            positions.Add(marker);
+            if (!positions.Contains(marker)) positions.Add(marker);
         }
     }
 

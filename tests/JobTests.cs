@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,6 +46,14 @@ public class JobTests
         Assert.True(Play.Shown("Box Button Lamp"));
         Assert.False(Play.Shown("Box Area Lamp"));
         Assert.Equal("Get a new box with this button", Play.Text("Guide Text"));
+
+        // A marker also listed in the inspector counts once, so a round with more items than
+        // markers ends when every marker is used.
+        StorageManager listed = new GameObject().AddComponent<StorageManager>().Set("positions", new List<PositionMarker> { Play.Find<PositionMarker>() })
+            .Set("objectPrefabs", StorageManager.instance.Get<List<GameObject>>("objectPrefabs")).Set("amountByType", 4);
+        Play.Do("wait 0.02");
+        Assert.True(Task.Run(listed.SpawnNewRound).Wait(1000));
+        Play.Do("wait 0.02");
     }
 
     [Fact]
@@ -165,6 +175,10 @@ public class JobTests
         PackageOpenable box = Object.FindObjectsOfType<PackageOpenable>().Single(b => b.name == "Box(Clone)");
         Assert.True(Play.Glows(box));
         Assert.False(Play.Glows(boxButton));
+
+        Play.Do("+D", "wait 1", "-D", "wait .1");
+        Assert.True(Play.Glows(Play.Find<OrderGetButton>()));
+        Assert.False(Play.Glows(box));
     }
 
     [Fact]
@@ -250,6 +264,12 @@ public class JobTests
         Assert.Equal(generator.CurrentOrderScore, box.Score);
         Assert.True(Play.Shown("Screen Lamp"));
 
+        PackageOpenable passing = Play.SpawnBox();
+        passing.transform.position = new Vector3(1, 0, 3);
+        Play.Do("wait .1");
+        passing.transform.position = new Vector3(0, 0, 1.2f);
+        Play.Do("wait .1");
+
         var order = generator.currentOrderItem.ToList();
         OrderObject stray = Play.Throw(Enumerable.Range(0, 9).Select(t => (OrderItem.ColorType)t).First(t => order.All(o => o.Type != t)), new Vector3(1, 0, 3));
         Assert.True(stray);
@@ -281,6 +301,7 @@ public class JobTests
         Play.Do("wait 4");
         Assert.Equal(new Vector3(0, 0, 5.5f), box.transform.position);
 
+        Play.Do("+S", "wait 1", "-S");
         box.Filled = true;
         box.Score = 7;
         Play.Do("wait 4");
@@ -290,6 +311,16 @@ public class JobTests
         Assert.False(oldItem);
         Assert.Equal(27, Object.FindObjectsOfType<OrderObject>().Length);
         Assert.True(Play.Shown("Box Button Lamp"));
+
+        // The items that stood in reach are gone; the new ones can be picked up, and so again
+        // after the round that takes the item in hand.
+        Play.Do("E", "wait .1");
+        Assert.Contains(Object.FindObjectsOfType<PickupItem>(), item => item.IsHeld);
+        PackageOpenable next = Object.Instantiate(Play.Find<BoxSpawner>().Get<GameObject>("boxPrefab"), new Vector3(0, 0, 5.5f), Quaternion.identity).GetComponent<PackageOpenable>();
+        next.Filled = true;
+        Play.Do("wait 4", "E", "wait .1");
+        Assert.Equal(2, GameManager.instance.DoneAmount);
+        Assert.Contains(Object.FindObjectsOfType<PickupItem>(), item => item.IsHeld);
     }
 
     [Fact]

@@ -146,7 +146,7 @@ namespace UnityEngine
     {
         internal GameObject go;
         public GameObject gameObject => go;
-        public Transform transform => go.transform;
+        public Transform transform => Alive ? go.transform : throw new MissingReferenceException(GetType().Name + " has been destroyed but is still used.");
         public override string name { get => go.name; set => go.name = value; }
 
         internal override bool Alive => go is not null && go.Alive;
@@ -154,6 +154,16 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
+    }
+
+    /// <summary>
+    /// Thrown when a script reaches through a destroyed object, as Unity throws it.
+    /// </summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     /// <summary>
