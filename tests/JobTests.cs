@@ -74,12 +74,8 @@ public class JobTests
         Assert.Equal(1, Time.timeScale);
         Assert.True(Play.Shown("Start Panel"));
         TimerManager.instance.StartDuration = 1;
-        Play.Do("click Start", "wait 1", "click Quit");
-        Assert.True(Engine.QuitRequested);
-        Engine.QuitRequested = false;
-        Play.Do("click Menu");
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-        Assert.Equal(1, Time.timeScale);
+        Play.Do("click Start", "wait 1");
+        Play.QuitThenBackToMenu();
     }
 
     [Fact]
@@ -151,12 +147,8 @@ public class JobTests
         Assert.False(Play.Shown("Pause Screen"));
         Play.Do("click Back", "click Resume");
         Assert.Equal(1, Time.timeScale);
-        Play.Do("Escape", "click Quit");
-        Assert.True(Engine.QuitRequested);
-        Engine.QuitRequested = false;
-        Play.Do("click Menu");
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-        Assert.Equal(1, Time.timeScale);
+        Play.Do("Escape");
+        Play.QuitThenBackToMenu();
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine's state is static, as in Unity, so tests run one at a time.
@@ -33,6 +34,20 @@ static class Play
     {
         foreach (string line in lines)
             Host.Execute(line);
+    }
+
+    /// <summary>
+    /// Clicks the shown Quit button, then the shown Menu button, which returns to the menu with
+    /// time running.
+    /// </summary>
+    public static void QuitThenBackToMenu()
+    {
+        Do("click Quit");
+        Assert.True(Engine.QuitRequested);
+        Engine.QuitRequested = false;
+        Do("click Menu");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(1, Time.timeScale);
     }
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
