@@ -26,8 +26,8 @@ public class PickupItem : MonoBehaviour
             GetComponent<UsableObject>().OnUse.AddListener(PickedUp);
             listenerSet = true;
         }
-        // NameToLayer returns a layer index, stored here in a LayerMask field and cast back to int
-        // when applied.
+        // NameToLayer returns a layer index, stored here in a LayerMask field and read back as an
+        // int when applied.
         heldLayer = LayerMask.NameToLayer("Held");
         if (!controller) controller = FindObjectOfType<PlayerController>();
     }
@@ -49,8 +49,8 @@ public class PickupItem : MonoBehaviour
         IsHeld = true;
         // Blocks further use while holding, which also disables the usable finder.
         controller.useBlocker = true;
-        originalLayer = (LayerMask)gameObject.layer;
-        gameObject.layer = (int)heldLayer;
+        originalLayer = gameObject.layer;
+        gameObject.layer = heldLayer;
         initialRbGravity = rb.useGravity;
         rb.useGravity = false;
         // Prevents the same key press that picked the item up from dropping it in Update this
@@ -62,7 +62,7 @@ public class PickupItem : MonoBehaviour
     {
         IsHeld = false;
         controller.useBlocker = false;
-        gameObject.layer = (int)originalLayer;
+        gameObject.layer = originalLayer;
         rb.useGravity = initialRbGravity;
         // The throw impulse doubles, from 5 to 10, while running or in the air.
         int forceAmount = Input.GetKey(InputStyle.RunKey) || !controller.GetComponent<CharacterController>().isGrounded ? 10 : 5;
