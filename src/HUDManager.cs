@@ -34,8 +34,7 @@ public class HUDManager : MonoBehaviour
         get { return game.GameScore; }
         set
         {
-            int scoreValue = value;
-            scoreText.text = scoreValue.ToString();
+            scoreText.text = value.ToString();
         }
     }
 
