@@ -28,7 +28,7 @@ public class HighlightObject : MonoBehaviour
         {
             // Renderer.materials returns per-renderer instances, so the emission change affects
             // only this object.
-            materials.AddRange(new List<Material>(obj.materials));
+            materials.AddRange(obj.materials);
         }
     }
 
@@ -51,11 +51,9 @@ public class HighlightObject : MonoBehaviour
         {
             foreach (Material mat in materials)
             {
-                // Captures the material for the completion callback so emission is disabled only
-                // after the fade to black ends.
-                Material m = mat;
+                // Emission is disabled only after the fade to black ends.
                 mat.DOKill();
-                mat.DOColor(Color.black, "_EmissionColor", 0.25f).SetEase(Ease.InOutSine).OnComplete(delegate { m.DisableKeyword("_EMISSION"); });
+                mat.DOColor(Color.black, "_EmissionColor", 0.25f).SetEase(Ease.InOutSine).OnComplete(delegate { mat.DisableKeyword("_EMISSION"); });
             }
         }
         
