@@ -71,12 +71,12 @@ public class GeneratePackageOrder : MonoBehaviour
 
         for (int i = 0; i < size; i++)
         {
-            OrderItem tempItem = new OrderItem();
+            OrderItem item = new OrderItem();
 
             // 0 to 8 covers the nine ColorType values used by the display.
-            tempItem.Type = (OrderItem.ColorType)Random.Range(0, 9);
-            tempItem.Amount = Random.Range(minItemAmount, maxItemAmount + 1);
-            currentOrderItem.Add(tempItem);
+            item.Type = (OrderItem.ColorType)Random.Range(0, 9);
+            item.Amount = Random.Range(minItemAmount, maxItemAmount + 1);
+            currentOrderItem.Add(item);
         }
 
         // Repeated colours are dropped before summing, so CurrentOrderItemAmount counts only the
@@ -95,16 +95,16 @@ public class GeneratePackageOrder : MonoBehaviour
         if (currentOrderItem.Count == 0)
             return 0;
 
-        int tempOutput = 0;
+        int score = 0;
 
         foreach (OrderItem item in currentOrderItem)
         {
             // Each amount is multiplied by the item count, e.g. amounts 2 and 3 over 2 items give
             // (2+3)*2 = 10.
-            tempOutput += item.Amount * currentOrderItem.Count;
+            score += item.Amount * currentOrderItem.Count;
         }
 
-        return tempOutput;
+        return score;
     }
 
     public void ClearOrder()
