@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour
 
         // Speed is taken from the raw magnitude, clamped to 1, before normalising, so no input
         // gives zero speed even though the direction becomes a unit vector.
-        float velX = Mathf.Clamp01(velocity.magnitude) * speed * spdMultiplier;
+        float moveSpeed = Mathf.Clamp01(velocity.magnitude) * speed * spdMultiplier;
         // Rotates the input into camera space using only the camera's yaw, so pitch never tilts
         // movement into the ground.
         velocity = Quaternion.AngleAxis(followingCam.transform.eulerAngles.y, Vector3.up) * velocity;
@@ -107,7 +107,7 @@ public class PlayerController : MonoBehaviour
             controller.stepOffset = 0;
         }
 
-        Vector3 calculatedMovementVector = velocity * velX;
+        Vector3 calculatedMovementVector = velocity * moveSpeed;
         calculatedMovementVector.y = ySpeed;
 
         controller.Move(calculatedMovementVector * Time.deltaTime);
